@@ -21,6 +21,14 @@ namespace Arawn.Modules.Cryptography.Pages
             set;
         }
 
+        public AskPasswordPage(Page ownerPage, AskPasswordPageType askType)
+        {
+            OwnerPage = ownerPage;
+            AskType = askType;
+
+            InitializeComponent();
+        }
+
         private void CheckPassword(string password)
         {
             if (AskType == AskPasswordPageType.Login)

@@ -1,0 +1,4 @@
+namespace Arawn
+{
+    public enum BackPageType { None, OpenEditor, Deleted, Login }
+}

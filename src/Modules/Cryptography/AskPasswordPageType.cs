@@ -1,0 +1,4 @@
+namespace Arawn.Modules.Cryptography
+{
+    public enum AskPasswordPageType { Login }
+}
