@@ -9,7 +9,7 @@ using static Arawn.Host.Program;
 
 namespace Arawn.Tests;
 
-public class JobsTests
+public class JobsTests : IDisposable
 {
     private readonly string directory = StorageHelper.DIRECTORY = Directory.CreateTempSubdirectory().FullName;
     private bool answer;
@@ -19,6 +19,8 @@ public class JobsTests
         CryptographyHelper.PASSWORD = null;
         Page.AlertHandler = (title, message, accept, cancel) => answer;
     }
+
+    public void Dispose() => Directory.Delete(directory, true);
 
     private static void Press(string shown, string text = null) => Host.Program.Press(Array.FindIndex(Lines(), line => line.StartsWith(shown)), text);
 
