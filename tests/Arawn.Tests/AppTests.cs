@@ -9,12 +9,12 @@ using static Arawn.Host.Program;
 
 namespace Arawn.Tests;
 
-public class JobsTests : IDisposable
+public class AppTests : IDisposable
 {
     private readonly string directory = StorageHelper.DIRECTORY = Directory.CreateTempSubdirectory().FullName;
     private bool answer;
 
-    public JobsTests()
+    public AppTests()
     {
         CryptographyHelper.PASSWORD = null;
         Page.AlertHandler = (title, message, accept, cancel) => answer;
