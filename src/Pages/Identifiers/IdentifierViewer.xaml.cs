@@ -25,21 +25,21 @@ namespace Arawn.Pages.Identifiers
 
         private void OnTapGestureRecognizerTapped(object sender, EventArgs e)
         {
-            if ((Label)sender == Label_password1)
+            if (sender == Label_password1)
             {
                 if(((Label)sender).Text.Equals(CryptographyHelper.Decrypt(Identifier.Password1, CryptographyHelper.PASSWORD)))
                     Label_password1.Text = "* * * * *";
                 else
                     Label_password1.Text = CryptographyHelper.Decrypt(Identifier.Password1, CryptographyHelper.PASSWORD);
             }
-            else if((Label)sender == Label_password2)
+            else if(sender == Label_password2)
             {
                 if (((Label)sender).Text.Equals(CryptographyHelper.Decrypt(Identifier.Password2, CryptographyHelper.PASSWORD)))
                     Label_password2.Text = "* * * * *";
                 else
                     Label_password2.Text = CryptographyHelper.Decrypt(Identifier.Password2, CryptographyHelper.PASSWORD);
             }
-            else if((Label)sender == Label_password3)
+            else if(sender == Label_password3)
             {
                 if (((Label)sender).Text.Equals(CryptographyHelper.Decrypt(Identifier.Password3, CryptographyHelper.PASSWORD)))
                     Label_password3.Text = "* * * * *";
