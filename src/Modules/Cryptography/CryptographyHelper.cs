@@ -92,9 +92,7 @@ namespace Arawn.Modules.Cryptography
 
         public static async Task DisplayAskPassword(Page ownerPage, AskPasswordPageType asktype)
         {
-            AskPasswordPage passwordpage = new AskPasswordPage(ownerPage, asktype);
-
-            await ownerPage.Navigation.PushModalAsync(passwordpage, false);
+            await ownerPage.Navigation.PushModalAsync(new AskPasswordPage(ownerPage, asktype), false);
         }
 
         public static bool CheckPassword(string password)

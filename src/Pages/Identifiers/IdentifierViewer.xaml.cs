@@ -50,8 +50,7 @@ namespace Arawn.Pages.Identifiers
 
         private async void EditTapped(object sender, EventArgs e)
         {
-            IdentifierEditor ideneditor = new IdentifierEditor(this, Identifier);
-            await Navigation.PushModalAsync(ideneditor, false);
+            await Navigation.PushModalAsync(new IdentifierEditor(this, Identifier), false);
         }
 
         private void ContentPage_Appearing(object sender, EventArgs e)

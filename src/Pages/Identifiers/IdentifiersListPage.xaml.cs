@@ -17,8 +17,7 @@ namespace Arawn.Pages.Identifiers
 
         private async void TextCell_Tapped(object sender, EventArgs e)
         {
-            IdentifierViewer idenviewer = new IdentifierViewer((Modules.Storage.Models.Identifier)IdentifiersListView.SelectedItem);
-            await Navigation.PushModalAsync(idenviewer, false);
+            await Navigation.PushModalAsync(new IdentifierViewer((Modules.Storage.Models.Identifier)IdentifiersListView.SelectedItem), false);
             IdentifiersListView.SelectedItem = null;
         }
 

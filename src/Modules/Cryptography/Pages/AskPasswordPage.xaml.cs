@@ -33,11 +33,9 @@ namespace Arawn.Modules.Cryptography.Pages
         {
             if (AskType == AskPasswordPageType.Login)
             {
-                MainPage mp = (MainPage)OwnerPage;
-
                 if (CryptographyHelper.CheckPassword(password))
                 {
-                    mp.IsAccessGranted = true;
+                    ((MainPage)OwnerPage).IsAccessGranted = true;
                     CryptographyHelper.PASSWORD = password;
                     SendBackButtonPressed();
                 }
