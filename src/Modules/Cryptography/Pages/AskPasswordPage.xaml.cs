@@ -53,11 +53,11 @@ namespace Arawn.Modules.Cryptography.Pages
 
             if (firstLabelNotDefine != null)
             {
-                Label prevLabelNotDefine = (Label)SPLabels.Children.OfType<Frame>().FirstOrDefault(x => !string.IsNullOrEmpty(((Label)x.Content).Text) && !((Label)x.Content).Text.Equals("x"))?.Content;
+                Label prevLabelShown = (Label)SPLabels.Children.OfType<Frame>().FirstOrDefault(x => !string.IsNullOrEmpty(((Label)x.Content).Text) && !((Label)x.Content).Text.Equals("x"))?.Content;
 
-                if (prevLabelNotDefine != null)
+                if (prevLabelShown != null)
                 {
-                    prevLabelNotDefine.Text = "x";
+                    prevLabelShown.Text = "x";
                 }
 
                 firstLabelNotDefine.Text = ((Button)sender).Text;
